@@ -249,9 +249,8 @@ public class LevelManager : MonoBehaviour {
                 maPiece.GetComponent<PuzzlePieceDrag>().grid = grid;
                 inventory.Add(maPiece);
                 decalage = Mathf.FloorToInt(decalage + maPiece.transform.childCount * 8.25f);
-                // Slot numbers are 1-based, so a piece's own start offset is held by the previous
-                // slot.
-                maPiece.GetComponent<PuzzlePieceDrag>().nbPiecesInventoryTmp = 1 + j;
+                // The piece's slot holds its own start offset; the next slot gets its end.
+                maPiece.GetComponent<PuzzlePieceDrag>().nbPiecesInventoryTmp = j;
                 positions[++j] = decalage;
                 // Every piece shares the same array; slots written later are still seen by earlier
                 // pieces.

@@ -251,6 +251,7 @@ public class PuzzlePieceDrag :  TouchableAndRelease {
         else
         {
             statu = Estatut.GoingToGabage;
+            gravity = true;
         }
         return true;
     }
