@@ -59,7 +59,7 @@ namespace UnityEngine
                 Component added = copy.AddComponent(component.GetType());
                 foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 {
-                    if ((field.Attributes & (FieldAttributes.NotSerialized | FieldAttributes.InitOnly)) == 0)
+                    if (!field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false))
                     {
                         field.SetValue(added, field.GetValue(component));
                     }
