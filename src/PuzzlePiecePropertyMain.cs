@@ -25,7 +25,6 @@ public class PuzzlePiecePropertyMain : MonoBehaviour {
         foreach (PuzzlePieceProperty cell in GetComponentsInChildren<PuzzlePieceProperty>())
         {
             cell.InitType(data.type);
-            cell.orientation = data.orientation;
         }
         transform.rotation = Quaternion.Euler(0, 0, -90 * data.orientation);
     }

@@ -37,7 +37,7 @@ public class MenuTests : GameTest
     public void ASwipeShowsTheNextWorldAndItsColourCorrection()
     {
         scene.Profile("ann");
-        ColorCorrectionCurves[] corrections = Camera.main.GetComponents<ColorCorrectionCurves>();
+        ColorCorrectionCurves[] corrections = Camera.main.gameObject.GetComponents<ColorCorrectionCurves>();
         scene.Drag(.5f, 0, -.5f, 0);
         Assert.Equal(-.3f, scene.worldManager.GetLevelInfo(1, 0).transform.position.x, 3);
         Assert.True(corrections[1].enabled && !corrections[0].enabled);
