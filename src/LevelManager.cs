@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -221,10 +222,9 @@ public class LevelManager : MonoBehaviour {
     /// </summary>
     private void AddInventory(LevelData lvl)
     {
-        // Only 10 slots exist, so more than 9 pieces in total would index past the end of the
-        // array.
-        positions = new float[10];
-        for (int i = 0; i < 10; i++)
+        // A slot for each piece, and one more for the end of the last piece.
+        positions = new float[1 + lvl.inventory.Sum(piece => piece.quantity)];
+        for (int i = 0; i < positions.Length; i++)
         {
             positions[i] = 0;
         }
@@ -257,7 +257,7 @@ public class LevelManager : MonoBehaviour {
                 maPiece.GetComponent<PuzzlePieceDrag>().positions = positions;
             }
         }
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < positions.Length; i++)
         {
             Debug.Log(positions[i]);
         }

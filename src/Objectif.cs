@@ -8,12 +8,11 @@ public class Objectif : MonoBehaviour {
     public AudioClip objectifSound;
 
     /// <summary>
-    /// The scale is read at each call, so a call during a running squash takes the enlarged scale
-    /// as the base.
+    /// The base scale is read at the first call, so a call during a running squash still ends at it.
     /// </summary>
     public void CallSquash()
     {
-        originalScale = transform.localScale;
+        if (originalScale == Vector3.zero) originalScale = transform.localScale;
         audioPango.clip = objectifSound;
         audioPango.pitch = 1.0f;
         audioPango.Play();

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -44,5 +45,17 @@ public class LaunchTests : GameTest
         Assert.Equal("wall3 90", Block(2, 1));
         Assert.Equal("wall3 270", Block(4, 1));
         Assert.Equal("wall8 0", Block(7, 3));
+    }
+
+    [Fact]
+    public void AnInventoryOfTenPiecesLoadsWhole()
+    {
+        Launch();
+        Application.dataPath = profiles;
+        File.WriteAllText(profiles + "/Ten.xml", "<LevelData><blocks /><inventory><PuzzlePiecePropertyData>"
+            + "<gameObjectName>Bar2</gameObjectName><quantity>10</quantity></PuzzlePiecePropertyData></inventory></LevelData>");
+        scene.pango.currentLevel.PrepareLevel("Ten.xml", () => { });
+        scene.Wait(Scene.Frame);
+        Assert.Equal(10, Object.FindObjectsOfType<PuzzlePieceDrag>().Length);
     }
 }

@@ -31,6 +31,18 @@ public class WakeTests : GameTest
     }
 
     [Fact]
+    public void ASecondSquashDuringTheFirstStillEndsAtTheGoalsScale()
+    {
+        Launch();
+        Objectif goal = scene.grid.objectif.GetComponent<Objectif>();
+        Vector3 scale = goal.transform.localScale;
+        goal.CallSquash();
+        goal.CallSquash();
+        scene.Wait(.5f);
+        Assert.True(goal.transform.localScale == scale);
+    }
+
+    [Fact]
     public void OnAnUnsolvedLevelTheCharacterSaysNopNopAndSleepsOn()
     {
         Launch();
