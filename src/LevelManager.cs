@@ -306,24 +306,24 @@ public class LevelManager : MonoBehaviour {
             {
                 plus1x = true;
             }
-            bool plusx = map.GetBlockAt((int)lvl.blocks[i].position.x - 1, (int)lvl.blocks[i].position.y) == null;
-            if (plusx && lvl.blocks[i].position.x == 0)
+            bool minus1x = map.GetBlockAt((int)lvl.blocks[i].position.x - 1, (int)lvl.blocks[i].position.y) == null;
+            if (minus1x && lvl.blocks[i].position.x == 0)
             {
-                plusx = true;
+                minus1x = true;
             }
             bool plus1y = map.GetBlockAt((int)lvl.blocks[i].position.x, (int)lvl.blocks[i].position.y + 1) == null;
             if (plus1y  && lvl.blocks[i].position.y == grid.Line - 1)
             {
                 plus1y = false;
             }
-            bool plusy = map.GetBlockAt((int)lvl.blocks[i].position.x, (int)lvl.blocks[i].position.y - 1) == null;
-            // Example: empty cells above and below only give count 2 with plusy and plus1y, which
+            bool minus1y = map.GetBlockAt((int)lvl.blocks[i].position.x, (int)lvl.blocks[i].position.y - 1) == null;
+            // Example: empty cells above and below only give count 2 with minus1y and plus1y, which
             // selects the straight sprite 4 unrotated.
             int count = 0;
-            if (plusy) count++;
+            if (minus1y) count++;
             if (plus1y) count++;
             if (plus1x) count++;
-            if (plusx) count++;
+            if (minus1x) count++;
 
             if (block.blockType == PuzzlePieceProperty.BlockType.End)
             {
@@ -333,7 +333,7 @@ public class LevelManager : MonoBehaviour {
             {
                 if (count == 1)
                 {
-                    if (plusy || plus1y)
+                    if (minus1y || plus1y)
                     {
                         sprite.sprite = spriteSheet.mySprite[0];
                         if (plus1y)
@@ -343,7 +343,7 @@ public class LevelManager : MonoBehaviour {
                     }
                     else
                     {
-                        if (plusx)
+                        if (minus1x)
                         {
                             sprite.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
                         }
@@ -352,10 +352,10 @@ public class LevelManager : MonoBehaviour {
                 }
                 else if (count == 2)
                 {
-                    if ((plusy && plus1y) || (plus1x && plusx))
+                    if ((minus1y && plus1y) || (plus1x && minus1x))
                     {
                         sprite.sprite = spriteSheet.mySprite[4];
-                        if (!plusy)
+                        if (!minus1y)
                         {
                             sprite.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 90));
                         }
@@ -363,16 +363,16 @@ public class LevelManager : MonoBehaviour {
                     else
                     {
                         sprite.sprite = spriteSheet.mySprite[2];
-                        if (!plusy && !plus1x)
+                        if (!minus1y && !plus1x)
                         {
                             sprite.gameObject.transform.rotation = Quaternion.Euler(new Vector3(0,0,180));
                         }
-                        else if (!plusy && plus1x)
+                        else if (!minus1y && plus1x)
                         {
                             sprite.gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, -90));
 
                         }
-                        else if (plusy && plus1x)
+                        else if (minus1y && plus1x)
                         {
                             sprite.gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, 0, 0));
 
@@ -389,7 +389,7 @@ public class LevelManager : MonoBehaviour {
                     // With three open sides the single closed side sets the rotation; a later
                     // check overrides an earlier one.
                     sprite.sprite = spriteSheet.mySprite[3];
-                    if (!plusy)
+                    if (!minus1y)
                     {
                         sprite.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 180));
                     }
@@ -397,7 +397,7 @@ public class LevelManager : MonoBehaviour {
                     {
                         sprite.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 90));
                     }
-                    if (!plusx)
+                    if (!minus1x)
                     {
                         sprite.gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -90));
                     }
