@@ -147,7 +147,7 @@ public class LevelManager : MonoBehaviour {
         pango.LevelLoad(true);
         // The goal is rebuilt each level with its components added here, so the prefab itself
         // needs none of them.
-        ObjectToReach = Instantiate(ObjectToReachSprite) as GameObject;
+        ObjectToReach = Instantiate(ObjectToReachSprite);
         ObjectToReach.name = "Objectif";
         if (ObjectToReach.GetComponent<MeshRenderer> () != null)
         {

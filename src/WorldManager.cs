@@ -120,7 +120,7 @@ public class WorldManager : MonoBehaviour {
 
 			// Instantiate the world 
 
-			var newWorld = Instantiate(worldPrefab) as GameObject;
+			var newWorld = Instantiate(worldPrefab);
 			newWorld.transform.name = worldInfos[m].worldName;
 			newWorld.gameObject.tag = "World";
 			newWorld.transform.SetParent(this.transform.parent);
@@ -156,7 +156,7 @@ public class WorldManager : MonoBehaviour {
 				// nbrtotal counts levels across all worlds starting at 1, so with 10 levels per
 				// world the first level of world 1 gets currentLvlNameID 11.
 				nbrtotal++;
-				var newLevel = Instantiate(levelPrefab) as GameObject;
+				var newLevel = Instantiate(levelPrefab);
 
 				// Levels are placed in rows of 5
 				float spaceX = 1.5f;
